@@ -1,0 +1,217 @@
+using UnityEngine;
+
+public class SpawnZombie : SpawnableRagdoll
+{
+	[SerializeField]
+	Sliceable[] _parts;
+	[SerializeField]
+	GameObject _multiplierPrefab;
+	[SerializeField]
+	GameObject _perfectPrefab;
+	[SerializeField]
+	GameObject _headShotPrefab;
+	[SerializeField]
+	MeshNumber _scorePrefab;
+	[SerializeField]
+	GameObject _boneSplatPrefab;
+	FiletZombie _filetZombie;
+	int _totalFleshParts;
+	int _hit;
+	bool _die;
+	int _partsOffScreen;
+	public static float SliceForce = 3f;
+	ScoreManager _scoreManager;
+
+	protected override void Init()
+	{
+		GameObject scoreManagerObj = GameObject.Find("ScoreManager");
+		if (scoreManagerObj != null)
+		{
+			_scoreManager = scoreManagerObj.GetComponent<ScoreManager>();
+		}
+
+		base.Init();
+	}
+
+	void OnDestroy()
+	{
+		if (_parts != null)
+		{
+			for (int i = 0; i < _parts.Length; i++)
+			{
+				// Detaching needs a delegate to the same method; OnHitFloor is never detached
+				// here.
+				_parts[i].OnSliced -= new Sliceable.Sliced(OnSlice);
+				_parts[i].OnOffScreen -= new Sliceable.OffScreen(OnOffScreen);
+			}
+		}
+	}
+
+	void OnHitFloor()
+	{
+		_die = true;
+	}
+
+	void OnOffScreen()
+	{
+		_partsOffScreen++;
+
+		// A zombie counts as missed only if untouched and every part has left the screen.
+		if (_hit == 0 && _partsOffScreen >= _parts.Length)
+			_die = true;
+	}
+
+	void SlicePart(Vector3 partPos, string partName, bool isBone)
+	{
+		if (isBone)
+		{
+			Debug.Log("BONE SLICE!");
+			if (_boneSplatPrefab != null)
+			{
+				// Splat sits 0.2 nearer the camera so it draws over the body.
+				partPos.z -= 0.2f;
+				Instantiate(_boneSplatPrefab, partPos, Quaternion.identity);
+				partPos.z += 0.2f;
+			}
+
+			_scoreManager.ResetMultiplier();
+			_scoreManager.DecreaseLives();
+
+			SoundManager.Play(SoundManager.SOUND.ZOMBIE_MISS);
+		}
+		else if (_hit < _parts.Length && _hit < _scoreManager.FleshParts)
+		{
+			_hit++;
+
+			_scoreManager.IncreaseMultiplier();
+			_scoreManager.IncreaseLimbCount();
+
+			MeshNumber num = Instantiate(_scorePrefab, partPos, Quaternion.identity) as MeshNumber;
+			num.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
+			
+			// Base score is the multiplier after this cut's increase; a first-cut headshot
+			// multiplies it by HeadShotScore.
+			int score = _scoreManager.Multiplier;
+			
+			if (_hit == 1)
+			{
+				_scoreManager.IncreaseKillCount();
+
+				if (partName.Equals("Bip001 Head"))
+				{
+					_scoreManager.IncreaseHeadCount();
+
+					if (_headShotPrefab != null)
+						Instantiate(_headShotPrefab, partPos, Quaternion.identity);
+					
+					SoundManager.Play(SoundManager.SOUND.PERFECT);
+					score *= _scoreManager.HeadShotScore;
+				}
+			}
+
+			_scoreManager.SubmitScore(1);
+
+			Vector3 spPos = partPos;
+
+			// The cut that reaches the limit is a clean kill: the score is also multiplied by
+			// PerfectScore and the zombie dies at once.
+			if (_hit == _parts.Length || _hit == _scoreManager.FleshParts)
+			{
+				_scoreManager.IncreasePerfectCount();
+
+				if (_perfectPrefab != null)
+					Instantiate(_perfectPrefab, spPos, Quaternion.identity);
+				
+				SoundManager.Play(SoundManager.SOUND.PERFECT);
+				score *= _scoreManager.PerfectScore;
+				Die();
+			}
+			
+			num.SetNumber(score);
+		}
+	}
+
+	void OnSlice(Sliceable part)
+	{
+		SlicePart(part.transform.position, part.gameObject.name, part.IsBone);
+	}
+
+	/// <summary>
+	/// Only the slice listener is removed; hit-floor and off-screen handlers stay and GetUp adds
+	/// them again on each reuse.
+	/// </summary>
+	protected override void Wake()
+	{
+		// Clear slice listener.
+		if (_parts != null)
+		{
+			for (int i = 0; i < _parts.Length; i++)
+			{
+				_parts[i].OnSliced -= new Sliceable.Sliced(OnSlice);
+			}
+		}
+		
+		_partsOffScreen = 0;
+		_die = false;
+
+		base.Wake();
+	}
+
+	protected override void GetUp()
+	{
+		// FleetParts must be set before the parts list is gathered, as it may change which
+		// Sliceables exist.
+		_filetZombie = GetComponentInChildren<FiletZombie>();
+		if (_filetZombie != null)
+			_filetZombie.SetZombie(_scoreManager.FleshParts);
+
+		_parts = GetComponentsInChildren<Sliceable>();
+
+		// Add slice listener.
+		if (_parts != null)
+		{
+			for (int i = 0; i < _parts.Length; i++)
+			{
+				_parts[i].OnSliced += new Sliceable.Sliced(OnSlice);
+				_parts[i].OnHitFloor += new System.Action(OnHitFloor);
+				_parts[i].OnOffScreen += new Sliceable.OffScreen(OnOffScreen);
+			}
+		}
+
+		_hit = 0;
+
+		base.GetUp();
+	}
+
+	protected override void Sleep()
+	{
+		base.Sleep();
+	}
+
+	protected override void OnUpdate()
+	{
+		if (_die)
+		{
+			_die = false;
+			Die();
+			TheGame.Instance.Miss();
+			
+			// A life is lost here only for a zombie with no scored cut; one with cuts dies without
+			// penalty.
+			if (_hit == 0)
+			{
+				_scoreManager.DecreaseLives();
+				SoundManager.Play(SoundManager.SOUND.ZOMBIE_MISS);
+			}
+		}
+	}
+
+	void OnTriggerEnter(Collider collision)
+	{
+		// Layer 9 is treated as the floor here and in SpawnablePowerUp.
+		if (collision.gameObject.layer == 9)
+		{
+			OnHitFloor();
+		}
+	}
+}
