@@ -64,6 +64,7 @@ public class GoreSliceable : MonoBehaviour, ISliceable
 	private float _disabledTime = 0.5f;
 	
 	public bool IsBone = false;
+	public bool FiletMode;
 	
 	private void Start()
 	{

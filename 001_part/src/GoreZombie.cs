@@ -1,5 +1,3 @@
-using PD;
-using Slice;
 using System;
 using UnityEngine;
 

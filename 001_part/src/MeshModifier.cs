@@ -6,7 +6,7 @@ using UnityEngine;
 public class MeshModifier : MonoBehaviour
 {
     [SerializeField]
-    private Sliceable _sliceAble;
+    private GoreSliceable _sliceAble;
 
     [SerializeField]
     private SkinnedMeshRenderer _renderer;
@@ -37,7 +37,7 @@ public class MeshModifier : MonoBehaviour
         }
     }
 
-    private void HandleOnSliced(Sliceable target)
+    private void HandleOnSliced(GoreSliceable target)
     {
         // Slicing flesh exposes the bone mesh but keeps IsBone false.
         if (!target.IsBone)

@@ -53,7 +53,7 @@ public class Moaner : MonoBehaviour
 
         for (int i = 0; i < _source.Length; i++)
         {
-            if (PD.PDSound.IsSoundOn())
+            if (PDSound.IsSoundOn())
                 Play(i);
             else
                 _source[i].Stop();

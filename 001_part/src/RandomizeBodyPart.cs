@@ -9,7 +9,7 @@ public class RandomizeBodyPart : MonoBehaviour
     private Renderer[] _renderers;
 
     [SerializeField]
-    private Sliceable _sliceable;
+    private GoreSliceable _sliceable;
 
     [SerializeField]
     private SlicedPart _part;

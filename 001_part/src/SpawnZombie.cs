@@ -3,7 +3,7 @@ using UnityEngine;
 public class SpawnZombie : SpawnableRagdoll
 {
 	[SerializeField]
-	Sliceable[] _parts;
+	GoreSliceable[] _parts;
 	[SerializeField]
 	GameObject _multiplierPrefab;
 	[SerializeField]
@@ -11,7 +11,7 @@ public class SpawnZombie : SpawnableRagdoll
 	[SerializeField]
 	GameObject _headShotPrefab;
 	[SerializeField]
-	MeshNumber _scorePrefab;
+	UINumber _scorePrefab;
 	[SerializeField]
 	GameObject _boneSplatPrefab;
 	FiletZombie _filetZombie;
@@ -41,8 +41,8 @@ public class SpawnZombie : SpawnableRagdoll
 			{
 				// Detaching needs a delegate to the same method; OnHitFloor is never detached
 				// here.
-				_parts[i].OnSliced -= new Sliceable.Sliced(OnSlice);
-				_parts[i].OnOffScreen -= new Sliceable.OffScreen(OnOffScreen);
+				_parts[i].OnSliced -= new GoreSliceable.Sliced(OnSlice);
+				_parts[i].OnOffScreen -= new GoreSliceable.OffScreen(OnOffScreen);
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public class SpawnZombie : SpawnableRagdoll
 			_scoreManager.IncreaseMultiplier();
 			_scoreManager.IncreaseLimbCount();
 
-			MeshNumber num = Instantiate(_scorePrefab, partPos, Quaternion.identity) as MeshNumber;
+			UINumber num = Instantiate(_scorePrefab, partPos, Quaternion.identity) as UINumber;
 			num.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
 			
 			// Base score is the multiplier after this cut's increase; a first-cut headshot
@@ -131,7 +131,7 @@ public class SpawnZombie : SpawnableRagdoll
 		}
 	}
 
-	void OnSlice(Sliceable part)
+	void OnSlice(GoreSliceable part)
 	{
 		SlicePart(part.transform.position, part.gameObject.name, part.IsBone);
 	}
@@ -147,7 +147,7 @@ public class SpawnZombie : SpawnableRagdoll
 		{
 			for (int i = 0; i < _parts.Length; i++)
 			{
-				_parts[i].OnSliced -= new Sliceable.Sliced(OnSlice);
+				_parts[i].OnSliced -= new GoreSliceable.Sliced(OnSlice);
 			}
 		}
 		
@@ -165,16 +165,16 @@ public class SpawnZombie : SpawnableRagdoll
 		if (_filetZombie != null)
 			_filetZombie.SetZombie(_scoreManager.FleshParts);
 
-		_parts = GetComponentsInChildren<Sliceable>();
+		_parts = GetComponentsInChildren<GoreSliceable>();
 
 		// Add slice listener.
 		if (_parts != null)
 		{
 			for (int i = 0; i < _parts.Length; i++)
 			{
-				_parts[i].OnSliced += new Sliceable.Sliced(OnSlice);
+				_parts[i].OnSliced += new GoreSliceable.Sliced(OnSlice);
 				_parts[i].OnHitFloor += new System.Action(OnHitFloor);
-				_parts[i].OnOffScreen += new Sliceable.OffScreen(OnOffScreen);
+				_parts[i].OnOffScreen += new GoreSliceable.OffScreen(OnOffScreen);
 			}
 		}
 

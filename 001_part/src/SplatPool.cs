@@ -99,8 +99,7 @@ public class SplatPool : MonoBehaviour
 			
 			pos.x += Random.Range(-RandomPosRadius, RandomPosRadius);
 			pos.y += Random.Range(-RandomPosRadius, RandomPosRadius);
-			// OffsetZ is added to y, not z.
-			pos.y += OffsetZ;
+			pos.z += OffsetZ;
 			
 			float scale = Random.Range(ScaleMin, ScaleMax);
 			

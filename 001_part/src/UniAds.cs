@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 public class UniAds : MonoBehaviour
 {
@@ -17,6 +18,7 @@ public class UniAds : MonoBehaviour
 #elif UNITY_IOS
         appId = _appIDIOS;
 #endif
+		Advertisement.Initialize(appId);
 	}
 
 	// Update is called once per frame
