@@ -45,7 +45,7 @@ public class Spawning
 		GameObject go = Obj(name, null, x, -7f);
 		Add<LaunchSpawner>(go, "_prefab", prefab, "_maxObjects", pool, "_spawnRangeMin", new Vector3(-1f, 0f, 0f),
 			"_spawnRangeMax", new Vector3(1f, 0f, 0f), "MinPushX", minPushX, "MaxPushX", maxPushX,
-			"MyRandom", new RandomRangeCacheFloat { Min = 14f, Max = 16f });
+			"MyRandom", new RandomRangeCacheFloat { Min = 12.5f, Max = 14.5f });
 		return go;
 	}
 
@@ -266,7 +266,7 @@ public class Spawning
 			gold.AddComponent<GoldenLimb>();
 			for (int i = 0; i < 2; i++)
 			{
-				GameObject bonus = Obj("GoldPiece" + i, gold.transform, i * 0.2f - 0.1f, 0f);
+				GameObject bonus = Obj("GoldPiece" + i, gold.transform, 0f, i * 0.4f);
 				Add<MeshFilter>(bonus, "sharedMesh", Box("gold", 0.2f));
 				Add<MeshRenderer>(bonus, "sharedMaterial", new Material("gold"), "enabled", false);
 			}

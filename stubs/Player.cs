@@ -300,10 +300,11 @@ namespace UnityEngine
 			return GameObject.Find(name) ?? Objects(true).FirstOrDefault(o => o.name == name);
 		}
 
-		/// <summary>The named active object that is on screen, if one is, else the first.</summary>
+		/// <summary>The named active object that is on screen and not hidden, if one is, else the first.</summary>
 		public static GameObject FindShown(string name)
 		{
-			return ActiveObjects().FirstOrDefault(o => o.name == name && OnScreen(o)) ?? Find(name);
+			return ActiveObjects().FirstOrDefault(o => o.name == name && OnScreen(o) && (o.GetComponent<Renderer>() == null || o.GetComponent<Renderer>().enabled))
+				?? Find(name);
 		}
 
 		/// <summary>

@@ -49,3 +49,49 @@ public abstract class GameTest : IDisposable
 		}
 	}
 }
+
+/// <summary>The game scene with no spawning of its own, so a test launches what it needs.</summary>
+public abstract class RoundTest : GameTest
+{
+	protected ScoreManager Score;
+
+	/// <summary>Loads the round; with play, waits out the countdown too.</summary>
+	protected void Quiet(bool play = false)
+	{
+		Player.Load("game");
+		foreach (GameObject go in Player.Objects(true))
+		{
+			SpawnSettings settings = go.GetComponent<SpawnSettings>();
+			if (settings != null)
+			{
+				settings.MaxAmount = 0;
+				settings.Automatic = false;
+				Build.Set(settings, "_scoreManager", null);
+			}
+		}
+		Score = Get<ScoreManager>("ScoreManager");
+		Player.Wait(play ? 4.5f : 0.1f);
+	}
+
+	/// <summary>
+	/// Launches one object from the named spawner and waits until the named part is on screen and
+	/// past the top of its flight, so the rest of the body falls away from a swipe's trail.
+	/// </summary>
+	protected GameObject Launch(string spawner, string part)
+	{
+		Player.Find(spawner).GetComponent<ObjectSpawner>().Spawn();
+		GameObject shown = null;
+		float last = float.MinValue;
+		Until(() =>
+		{
+			shown = Player.FindShown(part);
+			Vector3? p = Player.ScreenPoint(shown);
+			bool falling = p != null && p.Value.y > 150f && p.Value.y < last;
+			last = p == null ? float.MinValue : p.Value.y;
+			return falling;
+		}, 5f);
+		return shown;
+	}
+
+	protected static int Count(ScoreManager score, string count) { return Build.Get<int>(score, count); }
+}
