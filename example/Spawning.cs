@@ -129,7 +129,8 @@ public class Spawning
 	{
 		GameObject ragdoll = GoreRagdoll("GoreRagdoll", new[] { "mesh_Head", "mesh_Torso", "mesh_L_Arm", "mesh_R_Arm", "mesh_L_Leg", "mesh_R_Leg" }, HumanLayout);
 		Transform head = ragdoll.transform.Find("mesh_Head");
-		Add<BodyPart>(head.gameObject, "_meshes", Arr(Box("head", 0.4f)), "_renderer", head.GetComponent<SkinnedMeshRenderer>());
+		GameObject hair = Obj("Hair", head, 0f, 0.2f);
+		Add<BodyPart>(hair, "_meshes", Arr(Box("hair", 0.3f)), "_renderer", Add<SkinnedMeshRenderer>(hair, "sharedMaterial", _fur));
 		Add<MouthAnimator>(Obj("Mouth", head, 0f, -0.1f, -0.2f), "MinX", -20f, "MaxX", 0f);
 		// The gore limbs are not named as bones ('B…'), so every body is let go at launch.
 		return Root<GoreZombie>("GoreZombie", ragdoll, "AllTheBodies", true, "_perfectPrefab", _perfect, "_headShotPrefab", _headShot,

@@ -49,7 +49,7 @@ namespace UnityEngine
 			Errors.Clear();
 			PlayerPrefs.ints.Clear();
 			Physics.Reset();
-			Time.unscaledTime = Time.timeSinceLevelLoad = 0f;
+			Time.timeSinceLevelLoad = 0f;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			Application.platform = RuntimePlatform.Android;
