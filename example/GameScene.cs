@@ -118,6 +118,7 @@ public static class GameScene
 
 		// Spawning and waves
 		Spawning spawning = new Spawning(prefabs);
+		spawning.Spawners();
 		WaveManager classic = Waves("ClassicWaves", spawning, scoreManager, false);
 		WaveManager zen = Waves("ZenWaves", spawning, scoreManager, true);
 		SpawnSettings powerUps = Add<SpawnSettings>(Obj("PowerUpSettings"), "Spawner", spawning.PowerUps, "Automatic", true,

@@ -9,5 +9,12 @@ public static class Scenes
 		Player.AddScene("selection_menu", MenuScenes.SelectionMenu);
 		Player.AddScene("loading", MenuScenes.Loading);
 		Player.AddScene("game", GameScene.Game);
+		Player.AddScene("dismember_test", DebugScenes.DismemberTest);
+		Player.AddScene("fps", DebugScenes.Fps);
+		Player.AddScene("slice_force", DebugScenes.SliceForce);
+		Player.AddScene("ragdoll_drag", DebugScenes.RagdollDrag);
+		Player.AddScene("test_forces", DebugScenes.TestForces);
+		Player.AddScene("quitter", DebugScenes.Quitter);
+		Player.AddScene("baker", DebugScenes.Baker);
 	}
 }

@@ -17,10 +17,15 @@ public class Spawning
 	GameObject _blood, _boneSplat, _headShot, _perfect, _explosion, _animalHit, _powerUpHit, _goldHit, _goldMiss;
 	UINumber _score;
 
+	/// <summary>The effects every piece here uses.</summary>
 	public Spawning(Transform prefabs)
 	{
 		_prefabs = prefabs;
 		Effects();
+	}
+
+	public void Spawners()
+	{
 		Targets = Manager("TargetSpawner",
 			Launcher("GoreSpawner", -5f, 0.3f, 1.2f, GoreZombie(), 2),
 			Launcher("DismemberSpawner", 0f, -0.5f, 0.5f, DismemberZombie(), 2),
@@ -231,6 +236,13 @@ public class Spawning
 
 	GameObject DismemberZombie()
 	{
+		return Root<DismemberZombie>("DismemberZombie", Doll(), "_perfectPrefab", _perfect, "_headShotPrefab", _headShot, "_scorePrefab", _score,
+			"_boneSplatPrefab", _boneSplat);
+	}
+
+	/// <summary>A doll of nineteen parts that pop as limbs, with golden limbs and random skins.</summary>
+	public GameObject Doll()
+	{
 		// Limbs for the ends of chains first, so each limb can hold the ones it pops.
 		GameObject[] limbs = new GameObject[DollNames.Length];
 		for (int length = 0; length < 3; length++)
@@ -281,8 +293,7 @@ public class Spawning
 		Set(dollComponent, "NewMaterial", _flesh);
 		Add<RandomizeZombieMaterial>(doll, "_sets", Sets(typeof(RandomizeZombieMaterial), "_materials", Arr(_flesh, new Material("skin1"), new Material("skin2"), new Material("skin3"))),
 			"_doll", dollComponent);
-		return Root<DismemberZombie>("DismemberZombie", doll, "_perfectPrefab", _perfect, "_headShotPrefab", _headShot, "_scorePrefab", _score,
-			"_boneSplatPrefab", _boneSplat);
+		return doll;
 	}
 
 	/// <summary>One entry of a component's private MaterialSet list.</summary>

@@ -202,12 +202,13 @@ namespace UnityEngine
 			Frame();
 		}
 
-		/// <summary>Press and release at a pixel, counted from the bottom left.</summary>
+		/// <summary>Press and release at a pixel, counted from the bottom left, and one frame more to show it.</summary>
 		public static void Tap(float x, float y)
 		{
 			Press(x, y);
 			Frame();
 			Release();
+			Frame();
 			Frame();
 		}
 
@@ -351,7 +352,7 @@ namespace UnityEngine
 		static void Tree(Transform t, int depth, List<string> lines)
 		{
 			string components = string.Join(", ", t.gameObject.components.Where(c => !(c is Transform)).Select(c => c.GetType().Name));
-			lines.Add(new string(' ', depth * 2) + t.name + " [" + components + "]" + (t.gameObject.activeInHierarchy ? string.Empty : " (inactive)"));
+			lines.Add(new string(' ', depth * 2) + t.name + " " + t.position + " [" + components + "]" + (t.gameObject.activeInHierarchy ? string.Empty : " (inactive)"));
 			foreach (Transform child in t.children) Tree(child, depth + 1, lines);
 		}
 
@@ -369,7 +370,7 @@ namespace UnityEngine
 						ContextMenu menu = m.GetCustomAttribute<ContextMenu>();
 						if (menu != null && menu.menuItem == item)
 						{
-							Call(c, m, new object[m.GetParameters().Length]);
+							Call(c, m, m.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
 							return true;
 						}
 					}

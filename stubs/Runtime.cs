@@ -128,12 +128,15 @@ namespace UnityEngine
 		public static string TextField(Rect position, string text)
 		{
 			Rect r = Place(position);
-			drawn.Add(("field", text, r));
 			string id = r.ToString();
 			if (Input.pressed) _focus = r.Contains(Pointer) ? id : (_focus == id ? null : _focus);
-			if (_focus != id) return text;
-			if (Input.key == KeyCode.Backspace && text.Length > 0) text = text.Substring(0, text.Length - 1);
-			return text + Input.typed;
+			if (_focus == id)
+			{
+				if (Input.key == KeyCode.Backspace && text.Length > 0) text = text.Substring(0, text.Length - 1);
+				text += Input.typed;
+			}
+			drawn.Add(("field", text, r));
+			return text;
 		}
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)

@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
 		Scenes.Register();
 		TheGame.GameMode = TheGame.MODE.HIGHSCORE;
 		Loading.Delay = 0f;
+		SpawnZombie.SliceForce = 3f;
+		SpawnableRagdoll.Drag = 1.1f;
+		SpawnableRagdoll.ForceFactor = 1.6f;
 	}
 
 	public void Dispose()

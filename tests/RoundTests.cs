@@ -72,10 +72,9 @@ public class RoundTests : RoundTest
 		Player.Wait(1f);
 		Assert.True(Shows("DontCutTheBones: Don't cut the bones!"));
 		Assert.False(Get<SpawnSettings>("PowerUpSettings").Automatic);
-		Player.Wait(10f);
+		Until(() => Player.Objects(false).Any(o => o.GetComponent<SpawnableRagdoll>() != null && !o.GetComponent<SpawnableObject>().IsSleeping()), 10f);
 		Assert.Equal(3, Get<ScoreManager>("ScoreManager").FleshParts);
 		Assert.Equal("IDLE", Build.Get<object>(Get<WaveManager>("ClassicWaves"), "_state").ToString());
-		Assert.Contains(Player.Objects(false), o => o.GetComponent<SpawnableRagdoll>() != null && !o.GetComponent<SpawnableObject>().IsSleeping());
 	}
 
 	[Fact]

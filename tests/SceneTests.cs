@@ -25,10 +25,15 @@ public class SceneTests : RoundTest
 	{
 		Quiet();
 		Launch("GoreSpawner", "mesh_Head");
-		Quaternion mouth = Player.FindShown("Mouth").transform.localRotation;
-		Player.Wait(5f);
-		Assert.Contains(Player.Show(), l => l.StartsWith("playing: moan"));
-		Assert.NotEqual(mouth.eulerAngles, Player.FindShown("Mouth").transform.localRotation.eulerAngles);
+		Transform mouth = Player.FindShown("Mouth").transform;
+		float[] angles = new float[30];
+		for (int i = 0; i < angles.Length; i++)
+		{
+			Player.Frame();
+			angles[i] = mouth.localRotation.eulerAngles.x;
+		}
+		Assert.True(angles.Distinct().Count() > 5);
+		Until(() => Player.Show().Any(l => l.StartsWith("playing: moan")), 6f);
 
 		PDSound.SetSoundOn(false);
 		Player.Frame();

@@ -53,7 +53,7 @@ public class GoldenLimbs : MonoBehaviour
     [ContextMenu("POP")]
     public void PopLimb()
     {
-        // Fails when no limb was chosen (_limb is -1), and the null target fails inside Pop.
-        _limbs[_limb].Pop(null, Vector3.zero, Vector3.zero);
+        // Fails when no limb was chosen (_limb is -1). The target is the sliceable Prepare subscribed to.
+        _limbs[_limb].Pop(_limbs[_limb].transform.parent.GetComponent<DismemberSliceable>(), Vector3.zero, Vector3.zero);
     }
 }

@@ -57,7 +57,7 @@ public class GoreSliceable : MonoBehaviour, ISliceable
 	private float _timeToEnable;
 
 	public Action OnHitFloor;	
-	private float _sliceForce = 3f;
+	private float _sliceForce = SpawnZombie.SliceForce;
 	private Rigidbody _rigidBody;
 	private Collider _collider;
 	private float _dyingTime = 0.05f;

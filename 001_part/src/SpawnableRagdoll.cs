@@ -17,8 +17,8 @@ public class SpawnableRagdoll : SpawnableObject
 	public bool AllTheBodies;
 
 	protected Rigidbody[] _bodies;
-	protected float _drag = 1.1f;
-	protected float _forceFactor = 1.6f;
+	protected float _drag = Drag;
+	protected float _forceFactor = ForceFactor;
 
 	public float MaxPushX
 	{

@@ -92,13 +92,10 @@ public class SpawnerManager : MonoBehaviour
         Spawn(4);
     }
 
-    /// <summary>
-    /// This menu entry queues 7 spawns, not 5.
-    /// </summary>
     [ContextMenu("Spawn5")]
     public void Spawn5()
     {
-        Spawn(7);
+        Spawn(5);
     }
 
     /// <summary>
