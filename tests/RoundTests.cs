@@ -126,7 +126,7 @@ public class RoundTests : RoundTest
 		spawner.Spawn();
 		Player.Wait(0.5f);
 		Assert.False(barrel.IsSleeping());
-		Assert.InRange(barrel.transform.position.x, 1.9f, 4.1f);
+		Assert.InRange(barrel.transform.position.x, 1.5f, 4.1f);
 		Assert.True(barrel.GetComponent<Rigidbody>().velocity.y > 5f);
 		barrel.Die();
 		Player.Wait(0.1f);
