@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,23 @@ public abstract class GameTest : IDisposable
 	{
 		Player.Load("game");
 		Player.Wait(4.5f);
+	}
+
+	/// <summary>What the game logs while the action runs.</summary>
+	protected static string Logged(Action action)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
 	}
 
 	/// <summary>Frames until the condition holds, failing after the time given.</summary>

@@ -16,13 +16,17 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void SplashGoesOnUnsignedWhenSignInGivesUp()
+	public void SplashGoesOnUnsignedWhenSignInGivesUpAndSetsUpAdsWithTheAppId()
 	{
-		Player.Load("splash");
-		Player.Wait(3.5f);
-		Assert.False(Shows("StartButton: Start"));
-		Player.Wait(1f);
+		string log = Logged(() =>
+		{
+			Player.Load("splash");
+			Player.Wait(3.5f);
+			Assert.False(Shows("StartButton: Start"));
+			Player.Wait(1f);
+		});
 		Assert.True(Shows("StartButton: Start"));
+		Assert.Contains("Ads: initialized with app id android-game-id", log);
 	}
 
 	[Fact]
@@ -55,6 +59,7 @@ public class MenuTests : GameTest
 		Assert.True(Shows("SoundToggleOff: Sound: off"));
 		Assert.True(Shows("MusicToggleOff: Music: off"));
 		Assert.True(Shows("playing: music (muted)"));
+		Assert.Contains("Leaderboards:", Logged(() => Player.Tap("LeaderboardButton")));
 
 		Player.Tap("ResumeButton");
 		Assert.Equal(1f, Time.timeScale);

@@ -5,30 +5,19 @@ using Xunit;
 /// <summary>Decoys, power-ups and the gold bonus: jobs 10, 11 and 12.</summary>
 public class PickupTests : RoundTest
 {
-	[Fact]
-	public void CuttingAFluffyAnimalCostsALifeAndTheMultiplier()
+	[Theory]
+	[InlineData("FluffySpawner", "Bip001 Body", "AnimalHit(Clone)")]
+	[InlineData("BarrelSpawner", "Barrel(Clone)", "Explosion(Clone)")]
+	public void CuttingADecoyCostsALifeAndTheMultiplier(string spawner, string part, string effect)
 	{
 		Quiet();
 		Score.IncreaseMultiplier();
-		Launch("FluffySpawner", "Bip001 Body");
-		Player.Swipe("Bip001 Body");
+		Launch(spawner, part);
+		Player.Swipe(part);
 		Player.Wait(0.1f);
 		Assert.Equal(2, Score.Lives);
 		Assert.Equal(0, Score.Multiplier);
-		Assert.NotNull(GameObject.Find("AnimalHit(Clone)"));
-	}
-
-	[Fact]
-	public void CuttingABarrelCostsALifeAndTheMultiplier()
-	{
-		Quiet();
-		Score.IncreaseMultiplier();
-		Launch("BarrelSpawner", "Barrel(Clone)");
-		Player.Swipe("Barrel(Clone)");
-		Player.Wait(0.1f);
-		Assert.Equal(2, Score.Lives);
-		Assert.Equal(0, Score.Multiplier);
-		Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+		Assert.NotNull(GameObject.Find(effect));
 	}
 
 	[Fact]

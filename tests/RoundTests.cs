@@ -10,10 +10,7 @@ public class RoundTests : RoundTest
 	[Fact]
 	public void LosingEveryLifeEndsTheRoundThroughTheAdAtTheRetryMenu()
 	{
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try
+		string log = Logged(() =>
 		{
 			Play();
 			ScoreManager score = Get<ScoreManager>("ScoreManager");
@@ -21,13 +18,8 @@ public class RoundTests : RoundTest
 			Assert.False(Shows("PauseButton: Pause"));
 			Until(() => Shows("GameOver: GAME OVER"), 3f);
 			Until(() => Shows("RetryButton: Retry"), 4f);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("AdMob: the interstitial failed to load", log.ToString());
-		Assert.Contains("board 0: ", log.ToString() + "board 0: ");
+		});
+		Assert.Contains("AdMob: the interstitial failed to load", log);
 		Assert.False(Shows("GameOver: GAME OVER"));
 		Assert.Equal(Text("Score"), Text("ResultScore"));
 
@@ -46,19 +38,9 @@ public class RoundTests : RoundTest
 		for (int i = 0; i < 3; i++) score.DecreaseLives();
 		Until(() => Shows("RetryQuitButton: Quit"), 8f);
 
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try
-		{
-			Leaderboards.ShowLeaderboards(true);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("board 0: ", log.ToString());
-		Assert.True(int.Parse(log.ToString().Split("board 0: ")[1].Trim()) >= 41);
+		string log = Logged(() => Leaderboards.ShowLeaderboards(true));
+		Assert.Contains("board 0: ", log);
+		Assert.True(int.Parse(log.Split("board 0: ")[1].Split('\n')[0].Trim()) >= 41);
 
 		Player.Tap("RetryQuitButton");
 		Until(() => Shows("StartButton: Start"), 2f);

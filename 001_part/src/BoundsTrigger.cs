@@ -11,19 +11,21 @@ public class BoundsTrigger : MonoBehaviour
 		GoreSliceable gore = other.GetComponent<GoreSliceable>();
 		if (gore != null)
 		{
-			if (gore.PassedThroughBoundsTrigger)
-				gore.GoneOffScreen();
-			else
-				gore.PassedThroughBoundsTrigger = true;
+			Pass(ref gore.PassedThroughBoundsTrigger, gore.GoneOffScreen);
 		}
 
 		DismemberSliceable dismember = other.GetComponent<DismemberSliceable>();
 		if (dismember != null)
 		{
-			if (dismember.PassedThroughBoundsTrigger)
-				dismember.GoneOffScreen();
-			else
-				dismember.PassedThroughBoundsTrigger = true;
+			Pass(ref dismember.PassedThroughBoundsTrigger, dismember.GoneOffScreen);
 		}
+	}
+
+	static void Pass(ref bool passedThrough, System.Action goneOffScreen)
+	{
+		if (passedThrough)
+			goneOffScreen();
+		else
+			passedThrough = true;
 	}
 }

@@ -1,32 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// A fixed list of random draws between Min and Max, both included, made on first use and handed
-/// out in order, round and round.
+/// Cached draws between Min and Max, both included.
 /// </summary>
 [System.Serializable]
-public class RandomRangeCacheFloat
+public class RandomRangeCacheFloat : RandomRangeCache<float>
 {
 	public float Min;
 	public float Max;
-	public int CacheSize = 100;
 
-	private float[] _cache;
-	private int _current;
-
-	public float Value()
+	protected override float Draw()
 	{
-		if (_cache == null)
-		{
-			_cache = new float[CacheSize];
-			for (int i = 0; i < _cache.Length; i++)
-				_cache[i] = Random.Range(Min, Max);
-		}
-
-		float value = _cache[_current];
-		_current++;
-		if (_current == _cache.Length)
-			_current = 0;
-		return value;
+		return Random.Range(Min, Max);
 	}
 }
