@@ -156,12 +156,12 @@ public static class GameScene
 		GameObject borders = Obj("CameraBorders", null, 0f, 0f, 0f, BorderLayer);
 		float depth = -camera.transform.position.z;
 		float half = camera.fieldOfView / 2f;
-		float side = Mathf.Atan(camera.aspect * Mathf.Tan(half * Mathf.Deg2Rad)) * Mathf.Rad2Deg;
+		float side = (float)(Math.Atan(camera.aspect * Math.Tan(half * Math.PI / 180.0)) * 180.0 / Math.PI);
 		Transform Border(string name, Vector3 euler, float angle, Vector3 size)
 		{
 			GameObject pivot = Obj(name, borders.transform, 0f, 0f, camera.transform.position.z, BorderLayer);
 			pivot.transform.rotation = Quaternion.Euler(euler);
-			GameObject edge = Obj(name + "Trigger", pivot.transform, 0f, 0f, depth / (float)Math.Cos(angle * Mathf.Deg2Rad), BorderLayer);
+			GameObject edge = Obj(name + "Trigger", pivot.transform, 0f, 0f, depth / (float)Math.Cos(angle * Math.PI / 180.0), BorderLayer);
 			Add<BoxCollider>(edge, "isTrigger", true, "size", size);
 			edge.AddComponent<BoundsTrigger>();
 			return pivot.transform;

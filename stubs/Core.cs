@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -136,11 +136,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
-			bool received = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && Player.Send(c, methodName)) received = true;
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.Log("SendMessage " + methodName + " has no receiver on " + name);
+				if (c is MonoBehaviour) Player.Send(c, methodName);
 		}
 
 		/// <summary>Active objects only.</summary>
@@ -203,9 +200,8 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public int childCount { get { return children.Count; } }
-
-		public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
+		
+		internal Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
 		public Vector3 position
 		{
@@ -248,9 +244,9 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return Math.Abs(b) < 1e-6f ? a : a / b; }
 
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 l = Quaternion.Inverse(rotation) * (p - position);
 			Vector3 s = lossyScale;

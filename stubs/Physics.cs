@@ -90,7 +90,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public struct Ray
@@ -110,7 +109,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		static Dictionary<long, (Collider, Collider)> _contacts = new Dictionary<long, (Collider, Collider)>();
 
 		internal static void Reset() { _contacts.Clear(); }
@@ -205,8 +204,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					Message(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-					Message(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+					Message(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
+					Message(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
 				}
 			}
 			foreach ((Collider a, Collider b) in left)

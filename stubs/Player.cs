@@ -324,7 +324,7 @@ namespace UnityEngine
 				if (text != null && text.enabled) lines.Add(go.name + ": " + text.text);
 			}
 			foreach ((string kind, string text, Rect rect) in GUI.drawn)
-				if (kind != "texture") lines.Add("[" + kind + "] " + text);
+				lines.Add("[" + kind + "] " + text);
 			foreach (GameObject go in ActiveObjects())
 				foreach (AudioSource source in go.GetComponents<AudioSource>())
 					if (source.isPlaying) lines.Add("playing: " + source.clip.name + (source.volume > 0f ? string.Empty : " (muted)"));

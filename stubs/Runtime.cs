@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 	}
 
-	public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
+	public enum RuntimePlatform { WindowsEditor, Android }
 
 	public class AsyncOperation
 	{
@@ -34,7 +34,7 @@ namespace UnityEngine
 		public static void Quit() { Player.Quitting = true; }
 	}
 
-	public enum KeyCode { None, Backspace, Return, Escape }
+	public enum KeyCode { None, Backspace, Escape }
 
 	public struct Touch
 	{
@@ -83,7 +83,7 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill }
 
 	public class GUIStyle
 	{
@@ -139,10 +139,8 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)
-		{
-			drawn.Add(("texture", image == null ? string.Empty : image.name, Place(position)));
-		}
+		/// <summary>Nothing is drawn here.</summary>
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
 	}
 
 	public static class GUILayout

@@ -137,7 +137,7 @@ public class ToolTests : GameTest
 		Assert.True(Player.Menu("ZombieSkin", "BAKE"));
 		Assert.True(Player.Menu("ZombieSkin", "BAKE"));
 		Transform limbs = Player.Find("BakedZombie").transform.Find("Limbs");
-		Assert.Equal(SkinCount, limbs.childCount);
+		Assert.Equal(SkinCount, limbs.GetComponentsInChildren<GoreSliceable>().Length);
 		Assert.Single(Player.Tree("BakedZombie"), l => l.Trim().StartsWith("Limbs"));
 
 		GoreSliceable head = limbs.Find("mesh_Head").GetComponent<GoreSliceable>();
