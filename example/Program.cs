@@ -31,7 +31,7 @@ public static class Program
 			{
 				Run(words[0], rest);
 			}
-			catch (FormatException)
+			catch (Exception e) when (e is FormatException || e is ArgumentException)
 			{
 				Console.WriteLine("? " + line.Trim());
 			}
