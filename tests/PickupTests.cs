@@ -89,10 +89,13 @@ public class PickupTests : RoundTest
 	public void AGoldenLimbBreaksIntoBonusPiecesThatDoubleTheMultiplier()
 	{
 		Quiet();
-		Player.Find("DismemberDoll").GetComponent<GoldenLimbs>().ChanceForGoldenLimb = 1f;
+		// Only the head's golden limb is left on the prefab, and it is sure to turn gold.
+		GameObject prefab = Player.Find("DismemberDoll");
+		prefab.GetComponent<GoldenLimbs>().ChanceForGoldenLimb = 1f;
+		foreach (GoldenLimb limb in prefab.GetComponentsInChildren<GoldenLimb>(true))
+			if (limb.transform.parent.name != "Bip01 Head") UnityEngine.Object.DestroyImmediate(limb.gameObject);
 		Launch("DismemberSpawner", "Bip01 Head");
-		GameObject gold = Player.ActiveObjects().First(o => o.name == "GoldenLimb" && o.GetComponentInChildren<BoxCollider>() != null);
-		Player.Swipe(gold.transform.parent.name);
+		Player.Swipe("Bip01 Head");
 		Player.Wait(1.2f);
 		int multiplier = Score.Multiplier;
 		Assert.True(multiplier > 0);
