@@ -184,17 +184,23 @@ public class Spawning
 		return new int[0];
 	}
 
+	/// <summary>A part that hides its piece's renderer, and the bodies and boxes given, when it goes.</summary>
+	static DismemberLimb.Part Part(DismemberLimbStatus status, Rigidbody[] bodies, Collider[] colliders)
+	{
+		return new DismemberLimb.Part
+		{
+			BodiesToTurnOff = bodies, RenderersToTurnOff = Arr(status.GetComponent<Renderer>()), CollidersToTurnOff = colliders,
+			NodesToDisable = new GameObject[0], PartsToCheckIfPopped = new int[0], PartsToDisableIfPopped = new int[0],
+			PoppedPartsToDisableIfPopped = new int[0], PartsToPush = new Rigidbody[0], PartStatus = status
+		};
+	}
+
 	/// <summary>One part of a doll or limb: its piece, its status and its sliceable.</summary>
 	DismemberSliceable DollPiece(string name, Transform parent, float x, float y, int index, int[] partsToPop, out DismemberLimb.Part part)
 	{
 		GameObject piece = Piece(name, parent, x, y, 0.22f, _flesh);
 		DismemberLimbStatus status = Add<DismemberLimbStatus>(piece, "PartIndex", index);
-		part = new DismemberLimb.Part
-		{
-			BodiesToTurnOff = Arr(piece.GetComponent<Rigidbody>()), RenderersToTurnOff = Arr(piece.GetComponent<Renderer>()),
-			CollidersToTurnOff = Arr(piece.GetComponent<Collider>()), NodesToDisable = new GameObject[0], PartsToCheckIfPopped = new int[0],
-			PartsToDisableIfPopped = new int[0], PoppedPartsToDisableIfPopped = new int[0], PartsToPush = new Rigidbody[0], PartStatus = status
-		};
+		part = Part(status, Arr(piece.GetComponent<Rigidbody>()), Arr(piece.GetComponent<Collider>()));
 		return Add<DismemberSliceable>(piece, "Status", status, "PartsToPop", partsToPop, "_renderer", Arr(piece.GetComponent<Renderer>()),
 			"_slicedMaterial", _gore, "_slicedParts", new GoreSlicedPart[0], "_bodies", new Rigidbody[0], "_sliceEffectPrefab", Arr(_blood));
 	}
@@ -263,13 +269,9 @@ public class Spawning
 			Set(dollComponent, DollFields[i], part);
 		}
 		Piece("Bip01 Pelvis", doll.transform, 0f, -0.05f, 0.2f, _flesh);
-		DismemberLimb.Part pelvis = new DismemberLimb.Part
-		{
-			BodiesToTurnOff = new Rigidbody[0], RenderersToTurnOff = Arr(doll.transform.Find("Bip01 Pelvis").GetComponent<Renderer>()),
-			CollidersToTurnOff = new Collider[0], NodesToDisable = new GameObject[0], PartsToCheckIfPopped = new int[0],
-			PartsToDisableIfPopped = new int[0], PoppedPartsToDisableIfPopped = new int[0], PartsToPush = new Rigidbody[0],
-			PartStatus = Add<DismemberLimbStatus>(doll.transform.Find("Bip01 Pelvis").gameObject, "PartIndex", 19)
-		};
+		// The pelvis only hides when it goes: it has no body or box of its own to turn off.
+		DismemberLimb.Part pelvis = Part(Add<DismemberLimbStatus>(doll.transform.Find("Bip01 Pelvis").gameObject, "PartIndex", 19),
+			new Rigidbody[0], new Collider[0]);
 		Set(dollComponent, "Pelvis", pelvis);
 
 		// Golden limbs: one may be picked to break into bonus pieces when its part is cut.
