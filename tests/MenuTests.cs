@@ -79,11 +79,14 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void PauseRestartStartsTheRoundAgain()
+	public void PauseRestartStartsTheRoundAgainWithMusicKeptOff()
 	{
 		Play();
 		Player.Key(KeyCode.Escape);
+		Player.Tap("MusicToggle");
 		Player.Tap("RestartButton");
 		Until(() => Shows("Digit3Text: 3"), 2f);
+		Player.Wait(1f);
+		Assert.True(Shows("playing: music (muted)"));
 	}
 }

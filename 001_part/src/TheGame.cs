@@ -115,6 +115,7 @@ public class TheGame : MonoBehaviour
 		_adMob.AdDone += OnAdDone;
 
 		_timerText.text = string.Empty;
+		_musicSource.volume = PDSound.IsMusicOn() ? 1.0f : 0.0f;
 
 		// Reactive power-up. Hold off on power-ups for Zen Mode.
 		if (GameMode == MODE.ZEN)
