@@ -154,6 +154,8 @@ public class Spawning
 			tops[i] = Add<MeshRenderer>(Obj("SpineTop" + i, spine), "sharedMaterial", _gore, "enabled", false);
 			bottoms[i] = Add<MeshRenderer>(Obj("SpineBottom" + i, spine), "sharedMaterial", _gore, "enabled", false);
 		}
+		// The look takes slot 0 of the spine's renderers, so the skin keeps a slot of its own and is hidden on a cut too.
+		Set(spine.GetComponent<GoreSliceable>(), "_renderer", Arr(looks[0], spine.GetComponent<SkinnedMeshRenderer>()));
 		Add<RandomizeBodyPart>(spine.gameObject, "_renderers", looks, "_sliceable", spine.GetComponent<GoreSliceable>(),
 			"_part", spine.gameObject.AddComponent<SlicedPart>(), "_slicedTopRenderers", tops, "_slicedBottomRenderers", bottoms);
 		return Root<SpawnZombie>("SpawnZombie", ragdoll, "_perfectPrefab", _perfect, "_headShotPrefab", _headShot, "_scorePrefab", _score,

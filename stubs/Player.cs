@@ -352,8 +352,19 @@ namespace UnityEngine
 		static void Tree(Transform t, int depth, List<string> lines)
 		{
 			string components = string.Join(", ", t.gameObject.components.Where(c => !(c is Transform)).Select(c => c.GetType().Name));
-			lines.Add(new string(' ', depth * 2) + t.name + " " + t.position + " [" + components + "]" + (t.gameObject.activeInHierarchy ? string.Empty : " (inactive)"));
+			lines.Add(new string(' ', depth * 2) + t.name + " " + t.position + " [" + components + "]" + Look(t.gameObject) + (t.gameObject.activeInHierarchy ? string.Empty : " (inactive)"));
 			foreach (Transform child in t.children) Tree(child, depth + 1, lines);
+		}
+
+		/// <summary>A renderer's material, its mesh where it has one, and whether it is drawn.</summary>
+		static string Look(GameObject go)
+		{
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (!renderer) return string.Empty;
+			SkinnedMeshRenderer skin = renderer as SkinnedMeshRenderer;
+			MeshFilter filter = go.GetComponent<MeshFilter>();
+			Mesh mesh = skin ? skin.sharedMesh : filter ? filter.sharedMesh : null;
+			return " {" + (renderer.sharedMaterial ? renderer.sharedMaterial.name : "no material") + (mesh ? ", " + mesh.name : string.Empty) + (renderer.enabled ? ", drawn" : ", hidden") + "}";
 		}
 
 		/// <summary>Runs a component's context-menu item on the named object, as the editor does.</summary>

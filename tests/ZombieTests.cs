@@ -124,4 +124,19 @@ public class ZombieTests : RoundTest
 		Assert.Equal(0, Score.Multiplier);
 		Assert.Equal(2, Score.Lives);
 	}
+
+	[Fact]
+	public void ACutSpawnZombieSpineShowsItsLooksHalvesAndHidesTheLookAndSkin()
+	{
+		Quiet();
+		GameObject spine = Launch("SpawnZombieSpawner", "Bip001 Spine");
+		Renderer look = Assert.Single(spine.GetComponentsInChildren<Renderer>(), r => r.name.StartsWith("SpineLook") && r.enabled);
+		string index = look.name.Substring("SpineLook".Length);
+		Player.Swipe("Bip001 Spine");
+		Player.Wait(0.1f);
+		Assert.True(spine.transform.Find("SpineTop" + index).GetComponent<Renderer>().enabled);
+		Assert.True(spine.transform.Find("SpineBottom" + index).GetComponent<Renderer>().enabled);
+		Assert.False(look.enabled);
+		Assert.False(spine.GetComponent<SkinnedMeshRenderer>().enabled);
+	}
 }
