@@ -29,7 +29,7 @@ public class RoundTests : RoundTest
 	}
 
 	[Fact]
-	public void RetryMenuQuitGoesBackToTheMenuAndTheLeaderboardKeepsTheBest()
+	public void RetryMenuQuitGoesBackToTheMenuWhoseHighScoreButtonShowsTheBest()
 	{
 		Play();
 		ScoreManager score = Get<ScoreManager>("ScoreManager");
@@ -38,12 +38,11 @@ public class RoundTests : RoundTest
 		for (int i = 0; i < 3; i++) score.DecreaseLives();
 		Until(() => Shows("RetryQuitButton: Quit"), 8f);
 
-		string log = Logged(() => Leaderboards.ShowLeaderboards(true));
-		Assert.Contains("board 0: ", log);
-		Assert.True(int.Parse(log.Split("board 0: ")[1].Split('\n')[0].Trim()) >= 41);
-
 		Player.Tap("RetryQuitButton");
 		Until(() => Shows("StartButton: Start"), 2f);
+		string log = Logged(() => Player.Tap("HighScoreButton"));
+		Assert.Contains("board 0: ", log);
+		Assert.True(int.Parse(log.Split("board 0: ")[1].Split('\n')[0].Trim()) >= 41);
 	}
 
 	[Fact]

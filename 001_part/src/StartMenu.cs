@@ -60,5 +60,6 @@ public class StartMenu : MonoBehaviour
 	void OnHighScore()
 	{
 		Debug.Log("HIGHSCORE");
+		Leaderboards.ShowLeaderboards(true);
 	}
 }
