@@ -28,11 +28,14 @@ public static class DebugScenes
 		Add<SliceForceUI>(Obj("SliceForceUI"), "image", new Texture { name = "panel" });
 	}
 
-	/// <summary>A round whose ragdoll drag and forces come from SetRagdollDrag.</summary>
+	/// <summary>
+	/// A round whose ragdoll drag and forces come from SetRagdollDrag, made first so that it updates
+	/// before the spawners, as the engine's script order places a tuning script.
+	/// </summary>
 	public static void RagdollDrag()
 	{
-		GameScene.Game();
 		Add<SetRagdollDrag>(Obj("SetRagdollDrag"), "Drag", 0.5f, "ForceFactor", 1.2f, "SliceForce", 7f);
+		GameScene.Game();
 	}
 
 	/// <summary>Two bodies thrown up at start: one lets its 'B' children go by Launch, one by Go.</summary>

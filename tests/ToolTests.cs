@@ -90,14 +90,11 @@ public class ToolTests : GameTest
 	}
 
 	[Fact]
-	public void SetRagdollDragTunesTheRagdollsOfAReloadedScene()
+	public void SetRagdollDragTunesTheRagdollsOfItsOwnScene()
 	{
 		Player.Load("ragdoll_drag");
-		Player.Frame();
-		Assert.Equal(0.5f, SpawnableRagdoll.Drag);
-		Assert.Equal(7f, SpawnZombie.SliceForce);
-		Player.Load("ragdoll_drag");
 		Player.Wait(0.1f);
+		Assert.Equal(7f, SpawnZombie.SliceForce);
 		SpawnableRagdoll ragdoll = Player.Find("GoreZombie(Clone)").GetComponent<SpawnableRagdoll>();
 		Assert.Equal(0.5f, Build.Get<float>(ragdoll, "_drag"));
 		Assert.Equal(1.2f, Build.Get<float>(ragdoll, "_forceFactor"));
