@@ -103,7 +103,7 @@ public static class GameScene
 		GameObject slashObject = Obj("SlashEffect");
 		Add<SpriteRenderer>(slashObject, "sprite", Sprite("slash", 2f));
 		SlashEffectManager slash = slashObject.AddComponent<SlashEffectManager>();
-		SliceController slicer = Add<SliceController>(slicerObject, "_camera", main, "_lineRenderer", trail, "FarSliceZ", 12f, "NearSliceZ", 8f,
+		SliceController slicer = Add<SliceController>(slicerObject, "_camera", main, "_lineRenderer", trail, "FarSliceZ", 10f, "NearSliceZ", 8f,
 			"Radius", 0.05f, "MouseInput", true, "_bladeCamera", main, "_spinningBlade", blade, "_slashEffect", slash, "_nudge", nudge);
 
 		// Splats

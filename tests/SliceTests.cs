@@ -19,7 +19,7 @@ public class SliceTests : RoundTest
 			Player.Frame();
 		}
 		Assert.Equal(10, trail.positions.Count);
-		Vector3 head = camera.ScreenToWorldPoint(new Vector3(600f, 300f, 12f));
+		Vector3 head = camera.ScreenToWorldPoint(new Vector3(600f, 300f, 10f));
 		Assert.True(Vector3.Distance(head, trail.positions[0]) < 0.01f);
 		Assert.True(trail.positions[1].x < trail.positions[0].x);
 		Assert.True(Shows("playing: slice"));
@@ -43,6 +43,22 @@ public class SliceTests : RoundTest
 		Player.Wait(1.5f);
 		Assert.False(Get<SpriteRenderer>("SlashEffect").enabled);
 		Assert.Equal(rest, Player.Find("CameraRig").transform.position);
+	}
+
+	[Fact]
+	public void OnlyTheWideBladeCutsAHeadThatASwipePassesAbove()
+	{
+		foreach (bool wide in new[] { false, true })
+		{
+			Quiet(true);
+			GameObject head = Launch("GoreSpawner", "mesh_Head");
+			if (wide) TheGame.Instance.ActivateWideBlade();
+			Player.Frame();
+			Vector3 above = Get<Camera>("Main Camera").WorldToScreenPoint(head.transform.position + new Vector3(0f, 0.5f, 0f));
+			Player.Swipe(above.x - 100f, above.y, above.x + 100f, above.y);
+			Player.Wait(0.1f);
+			Assert.Equal(wide, !head.GetComponent<Renderer>().enabled);
+		}
 	}
 
 	[Fact]
