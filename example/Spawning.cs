@@ -136,7 +136,7 @@ public class Spawning
 		Transform head = ragdoll.transform.Find("mesh_Head");
 		GameObject hair = Obj("Hair", head, 0f, 0.2f);
 		Add<BodyPart>(hair, "_meshes", Arr(Box("hair", 0.3f)), "_renderer", Add<SkinnedMeshRenderer>(hair, "sharedMaterial", _fur));
-		Add<MouthAnimator>(Obj("Mouth", head, 0f, -0.1f, -0.2f), "MinX", -20f, "MaxX", 0f);
+		Add<MouthAnimator>(Obj("Mouth", head, 0f, -0.1f, -0.2f), "MinX", 0f, "MaxX", 20f);
 		// The gore limbs are not named as bones ('B…'), so every body is let go at launch.
 		return Root<GoreZombie>("GoreZombie", ragdoll, "AllTheBodies", true, "_perfectPrefab", _perfect, "_headShotPrefab", _headShot,
 			"_scorePrefab", _score, "_boneSplatPrefab", _boneSplat);

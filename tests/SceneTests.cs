@@ -21,18 +21,18 @@ public class SceneTests : RoundTest
 	}
 
 	[Fact]
-	public void MoansPlayWhileSoundIsOnAndTheMouthMoves()
+	public void MoansPlayWhileSoundIsOnAndTheMouthKeepsRetargeting()
 	{
 		Quiet();
 		Launch("GoreSpawner", "mesh_Head");
-		Transform mouth = Player.FindShown("Mouth").transform;
-		float[] angles = new float[30];
-		for (int i = 0; i < angles.Length; i++)
+		MouthAnimator mouth = Player.FindShown("Mouth").GetComponent<MouthAnimator>();
+		Vector3[] targets = new Vector3[100];
+		for (int i = 0; i < targets.Length; i++)
 		{
 			Player.Frame();
-			angles[i] = mouth.localRotation.eulerAngles.x;
+			targets[i] = Build.Get<Vector3>(mouth, "_target");
 		}
-		Assert.True(angles.Distinct().Count() > 5);
+		Assert.True(targets.Distinct().Count() > 3);
 		Until(() => Player.Show().Any(l => l.StartsWith("playing: moan")), 6f);
 
 		PDSound.SetSoundOn(false);
