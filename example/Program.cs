@@ -14,6 +14,8 @@ public static class Program
 		foreach (string arg in args)
 		{
 			if (arg == "--editor") Player.SetPlatform(RuntimePlatform.WindowsEditor);
+			// The example stands in for the menu that would choose the mode.
+			else if (arg == "--zen") TheGame.GameMode = TheGame.MODE.ZEN;
 			else scene = arg;
 		}
 		Scenes.Register();
