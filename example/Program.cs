@@ -20,6 +20,8 @@ public static class Program
 		}
 		Scenes.Register();
 		Player.Load(scene);
+		// The engine shows a scene's first frame at once, so its GUI can be tapped by the first command.
+		Player.Frame();
 
 		string line;
 		while (!Player.Quitting && (line = Console.ReadLine()) != null)
