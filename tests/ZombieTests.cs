@@ -12,7 +12,8 @@ public class ZombieTests : RoundTest
 		Assert.True(Player.Swipe("mesh_Head"));
 		Player.Wait(0.1f);
 		Assert.Equal(1, Score.Multiplier);
-		Assert.True(Shows("Score: 1"));
+		// The multiplier times the head shot bonus, as the popup shows.
+		Assert.True(Shows("Score: 2"));
 		Assert.True(Shows("HeadShot(Clone): HEADSHOT!"));
 		Assert.Equal(1, Count(Score, "_heads"));
 		Assert.Equal(1, Count(Score, "_kills"));
@@ -43,8 +44,8 @@ public class ZombieTests : RoundTest
 		Player.Wait(0.1f);
 		Assert.Equal(1, Count(Score, "_perfects"));
 		Assert.True(zombie.IsSleeping());
-		// Past the cap a flesh cut scores nothing.
-		Assert.Equal(1, Score.Score);
+		// The head shot and perfect bonuses both count; past the cap a flesh cut scores nothing.
+		Assert.Equal(4, Score.Score);
 	}
 
 	[Fact]

@@ -100,8 +100,6 @@ public class DismemberZombie : SpawnableRagdoll
                 }
             }
 
-            _scoreManager.SubmitScore(1);
-
             Vector3 perfectPos = partPos;
 
             // Perfect means the cap was reached; e.g. with 6 parts and FleshParts 4, the fourth
@@ -122,7 +120,9 @@ public class DismemberZombie : SpawnableRagdoll
                 Die();
             }
 
-            // The popup shows the multiplied score while SubmitScore above was always given 1.
+            // The popup shows the score that is added; SubmitScore multiplies the bonuses by the
+            // multiplier.
+            _scoreManager.SubmitScore(score / _scoreManager.Multiplier);
             display.SetNumber(score);
 
         }

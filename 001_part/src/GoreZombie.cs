@@ -117,8 +117,6 @@ public class GoreZombie : SpawnableRagdoll
                 }
             }
 
-            _scoreManager.SubmitScore(1);
-
             var pos = partPos;
             // Reaching the cap is a full clean cut: the score is multiplied again by PerfectScore
             // and the zombie is removed at once.
@@ -136,7 +134,9 @@ public class GoreZombie : SpawnableRagdoll
 
             }
 
-            // Set after both bonuses so the shown number carries the final value.
+            // Set after both bonuses so the shown and the added number carry the final value;
+            // SubmitScore multiplies the bonuses by the multiplier.
+            _scoreManager.SubmitScore(_score / _scoreManager.Multiplier);
             number.SetNumber(_score);
         }
     }

@@ -109,8 +109,6 @@ public class SpawnZombie : SpawnableRagdoll
 				}
 			}
 
-			_scoreManager.SubmitScore(1);
-
 			Vector3 spPos = partPos;
 
 			// The cut that reaches the limit is a clean kill: the score is also multiplied by
@@ -127,6 +125,8 @@ public class SpawnZombie : SpawnableRagdoll
 				Die();
 			}
 			
+			// SubmitScore multiplies the bonuses by the multiplier, so the shown score is added.
+			_scoreManager.SubmitScore(score / _scoreManager.Multiplier);
 			num.SetNumber(score);
 		}
 	}
