@@ -143,6 +143,10 @@ public class ToolTests : GameTest
 		FixedJoint[] pelvis = limbs.Find("mesh_L_Pelvis").GetComponents<FixedJoint>();
 		Assert.Same(limbs.Find("mesh_R_Pelvis").GetComponent<Rigidbody>(), pelvis[0].connectedBody);
 		Assert.Same(limbs.Find("mesh_L_Spine").GetComponent<Rigidbody>(), pelvis[1].connectedBody);
+		// A spine is given the joint that links its neighbour to it, not that neighbour's first joint.
+		Assert.Contains(pelvis[1], Build.Get<Joint[]>(limbs.Find("mesh_L_Spine").GetComponent<GoreSliceable>(), "_joints"));
+		Assert.Contains(limbs.Find("mesh_R_Spine").GetComponents<FixedJoint>()[1],
+			Build.Get<Joint[]>(limbs.Find("mesh_R_Spine1").GetComponent<GoreSliceable>(), "_joints"));
 		Assert.Equal(new[] { "mesh_L_Spine1", "mesh_R_Spine1" }, head.Bodies.Select(b => b.name));
 		Assert.Equal(new[] { "HeadTop", "HeadBottom" }, head.SlicedParts.Select(p => p.name));
 		Assert.Equal(head.transform.position, head.SlicedParts[0].transform.position);

@@ -242,7 +242,7 @@ public class SkinnedMeshBaker : MonoBehaviour
         rightSpine1.GetComponent<GoreSliceable>().AddJoint(rightSpine1.GetComponent<FixedJoint>());
         rightSpine1.GetComponent<GoreSliceable>().AddJoint(leftSpine1.GetComponent<FixedJoint>());
         rightSpine1.GetComponent<GoreSliceable>().AddJoint(rightUpperArm.GetComponent<FixedJoint>());
-        rightSpine1.GetComponent<GoreSliceable>().AddJoint(rightSpine.GetComponent<FixedJoint>());
+        rightSpine1.GetComponent<GoreSliceable>().AddJoint(rightSpineJoints[1]);
 
         leftHand.GetComponent<GoreSliceable>().AddJoint(leftHand.GetComponent<FixedJoint>());
         leftForeArm.GetComponent<GoreSliceable>().AddJoint(leftForeArm.GetComponent<FixedJoint>());
@@ -277,7 +277,7 @@ public class SkinnedMeshBaker : MonoBehaviour
         rightPelvis.GetComponent<GoreSliceable>().AddJoint(leftPelvisJoints[0]);
 
         leftSpine.GetComponent<GoreSliceable>().AddJoint(leftSpine.GetComponent<FixedJoint>());
-        leftSpine.GetComponent<GoreSliceable>().AddJoint(leftPelvis.GetComponent<FixedJoint>());
+        leftSpine.GetComponent<GoreSliceable>().AddJoint(leftPelvisJoints[1]);
         leftSpine.GetComponent<GoreSliceable>().AddJoint(rightSpineJoints[0]);
 
         rightSpine.GetComponent<GoreSliceable>().AddJoint(rightSpineJoints[0]);
