@@ -86,6 +86,24 @@ public class PickupTests : RoundTest
 	}
 
 	[Fact]
+	public void SlowMotionsPhysicsStepEndsWithTheRoundOrARestart()
+	{
+		Quiet(true);
+		TheGame.Instance.ActivateSlowMo();
+		Player.Frame();
+		Score.Lives = 0;
+		Player.Frame();
+		Assert.Equal(0.02f, Time.fixedDeltaTime);
+
+		Quiet(true);
+		TheGame.Instance.ActivateSlowMo();
+		Player.Frame();
+		Player.Key(KeyCode.Escape);
+		Player.Tap("RestartButton");
+		Assert.Equal(0.02f, Time.fixedDeltaTime);
+	}
+
+	[Fact]
 	public void AGoldenLimbBreaksIntoBonusPiecesThatDoubleTheMultiplier()
 	{
 		Quiet();

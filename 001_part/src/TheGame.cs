@@ -323,6 +323,7 @@ public class TheGame : MonoBehaviour
 				_restart = false;
 
 				Time.timeScale = 1.0f;
+				Time.fixedDeltaTime = 0.02f;
 				Loading.LevelToLoad = "game";
 				// Scenes go through "loading", which reads Loading.LevelToLoad; timeScale is reset
 				// first since pause left it at 0.
@@ -339,6 +340,7 @@ public class TheGame : MonoBehaviour
 				_quit = false;
 
 				Time.timeScale = 1.0f;
+				Time.fixedDeltaTime = 0.02f;
 				Loading.LevelToLoad = "selection_menu";
 				Application.LoadLevel("loading");
 			}
@@ -496,6 +498,7 @@ public class TheGame : MonoBehaviour
 
 			// Return to original timeScale to slow down cool-down time.
 			Time.timeScale = 1.0f;
+			Time.fixedDeltaTime = 0.02f;
 
 			// Set after timeScale is reset, so the cooldown lasts GameCooldownTime real seconds.
 			_timeToGoToGameOver = Time.timeSinceLevelLoad + GameCooldownTime;
