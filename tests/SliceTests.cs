@@ -83,6 +83,8 @@ public class SliceTests : RoundTest
 		Assert.Contains(Player.ActiveObjects(), o => o.name == "mesh_HeadTop" && o.GetComponent<Renderer>().enabled);
 		Assert.NotNull(GameObject.Find("BloodEffect(Clone)"));
 		GameObject popup = GameObject.Find("ScorePopup(Clone)");
+		// A turned popup still floats towards the score.
+		popup.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
 		float gap = Vector3.Distance(popup.transform.position, Player.Find("Score").transform.position);
 		GameObject headShot = GameObject.Find("HeadShot(Clone)");
 		float y = headShot.transform.position.y;

@@ -92,7 +92,7 @@ public class FloatTo : MonoBehaviour
 
                         // Step is proportional to the remaining distance, so motion eases out;
                         // arrival uses a 0.1 tolerance because it never lands exactly.
-                        transform.Translate((_target - transform.position) * _floatSpeed * _time);
+                        transform.Translate((_target - transform.position) * _floatSpeed * _time, Space.World);
                     }
                 }
                 break;
@@ -154,7 +154,7 @@ public class FloatTo : MonoBehaviour
                                 _time = Time.deltaTime;
                             }
 
-                            transform.Translate((_startPos - transform.position) * _floatSpeed * _time);
+                            transform.Translate((_startPos - transform.position) * _floatSpeed * _time, Space.World);
                         }
                     }
                 }
