@@ -25,11 +25,7 @@ public class MeshModifier : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Unity does not call a method named Destroy as a message, so this unsubscribe does not run on
-    /// teardown.
-    /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         if (_sliceAble != null)
         {

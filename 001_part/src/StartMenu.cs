@@ -54,7 +54,9 @@ public class StartMenu : MonoBehaviour
 		Debug.Log("TOGGLE_SOUND");
 		// The toggle shows the saved value after the flip, keeping the display matched to
 		// PlayerPrefs.
-		_soundToggle.SetOn(PDSound.ToggleSound());
+		bool soundOn = PDSound.ToggleSound();
+		if (_soundToggle != null)
+			_soundToggle.SetOn(soundOn);
 	}
 
 	void OnHighScore()
