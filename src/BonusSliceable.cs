@@ -126,7 +126,7 @@ public class BonusSliceable : MonoBehaviour, ISliceable
                         {
                             if (HitPrefab != null)
                             {
-                                FloatTo floatTo = (Instantiate(HitPrefab, transform.position, Quaternion.identity) as GameObject).GetComponentInChildren<FloatTo>();
+                                FloatTo floatTo = Instantiate(HitPrefab, transform.position, Quaternion.identity).GetComponentInChildren<FloatTo>();
                                 // The hit effect needs a FloatTo in its children and flies towards
                                 // the multiplier display.
                                 floatTo._target = _scoreManager.GoldLimbMultiplierTargetPos.transform.position;

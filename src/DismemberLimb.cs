@@ -268,7 +268,7 @@ public class DismemberLimb : MonoBehaviour
             {
                 if(PopPrefab != null)
                 {
-                    popped = (GameObject)Instantiate(PopPrefab,root.transform.position, root.transform.rotation);
+                    popped = Instantiate(PopPrefab,root.transform.position, root.transform.rotation);
                     popped.transform.parent = container.transform;
                     
                     if(popped != null)

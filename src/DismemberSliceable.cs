@@ -93,7 +93,7 @@ public class DismemberSliceable : MonoBehaviour, ISliceable
                         {
                             if(_sliceEffectPrefab[i] != null)
                             {
-                                var effect = (GameObject)GameObject.Instantiate(_sliceEffectPrefab[i], transform.position, Quaternion.identity);
+                                var effect = GameObject.Instantiate(_sliceEffectPrefab[i], transform.position, Quaternion.identity);
                                 effect.transform.Rotate(new Vector3(0,0,1), rot);
                                 // Moves the effect 0.2 units along its local -Z.
                                 effect.transform.Translate(0,0,-0.2f);

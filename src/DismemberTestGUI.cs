@@ -42,7 +42,7 @@ public class DismemberTestGUI : MonoBehaviour {
         }
         if(GUI.Button(new Rect(100,100,200,50), "New doll"))
         {
-            _dollList.Add((DismemberDoll)Instantiate(_dollPrefab, new Vector3(popX,0,0), Quaternion.identity));
+            _dollList.Add(Instantiate(_dollPrefab, new Vector3(popX,0,0), Quaternion.identity));
             // New dolls step 2.5 units along X, wrapping from past 5 back to -5.
             popX+=2.5f;
             if(popX > 5.0f)

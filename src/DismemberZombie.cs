@@ -75,7 +75,7 @@ public class DismemberZombie : SpawnableRagdoll
             // raised value.
             int score = _scoreManager.Multiplier;
 
-            UINumber display = Instantiate(_scorePrefab, partPos, Quaternion.identity) as UINumber;
+            UINumber display = Instantiate(_scorePrefab, partPos, Quaternion.identity);
 
             display.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
 

@@ -22,7 +22,7 @@ public class FPS : MonoBehaviour
         _timeStart = Time.unscaledTime;
         _time = 0;
 
-        _style = new GUIStyle((GUIStyle)"button");
+        _style = new GUIStyle("button");
     }
 	
 	// Update is called once per frame

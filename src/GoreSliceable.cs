@@ -188,7 +188,7 @@ public class GoreSliceable : MonoBehaviour, ISliceable
 						{
 							if (_sliceEffectPrefab[i] != null)
 							{
-								GameObject op = Instantiate(_sliceEffectPrefab[i], _collider.bounds.center, Quaternion.identity) as GameObject;
+								GameObject op = Instantiate(_sliceEffectPrefab[i], _collider.bounds.center, Quaternion.identity);
 								op.transform.Rotate(new Vector3(0f, 0f, 1f), angle);
 								// Pulls the effect 0.2 toward the camera so it draws in front of
 								// the limb.

@@ -70,7 +70,7 @@ public class GoreSlicedPart : MonoBehaviour
 
 		if (_particlePrefab != null)
 		{
-			GameObject op = Instantiate(_particlePrefab, LinkedTransform.position, Quaternion.identity) as GameObject;
+			GameObject op = Instantiate(_particlePrefab, LinkedTransform.position, Quaternion.identity);
 			// Parented so the particles move with the popped part.
 			op.transform.parent = gameObject.transform;
 		}	

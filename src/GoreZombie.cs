@@ -96,7 +96,7 @@ public class GoreZombie : SpawnableRagdoll
             // Points equal the multiplier after it has just been raised, e.g. multiplier 3 gives
             // 3, or 3 times HeadShotScore for a head hit.
             int _score = _scoreManager.Multiplier;
-            number = Instantiate(_scorePrefab, partPos, Quaternion.identity) as UINumber;
+            number = Instantiate(_scorePrefab, partPos, Quaternion.identity);
 
             number.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
 

@@ -183,12 +183,12 @@ public class ObjectSpawner : MonoBehaviour
 		_pool = new SpawnableObject[_maxObjects];
 		for (int i = 0; i < _maxObjects; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(_prefab,
-			                                         this.gameObject.transform.position,
-			                                         this.gameObject.transform.rotation);
+			GameObject obj = Instantiate(_prefab,
+			                             this.gameObject.transform.position,
+			                             this.gameObject.transform.rotation);
 			obj.transform.parent = this.transform;
 			_pool[i] = obj.GetComponent<SpawnableObject>();
-			_pool[i].OnSleep += new System.Action<SpawnableObject>(OnSleep);
+			_pool[i].OnSleep += OnSleep;
 
 			InitializeObject(_pool[i]);
 		}

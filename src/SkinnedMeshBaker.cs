@@ -109,7 +109,7 @@ public class SkinnedMeshBaker : MonoBehaviour
         SetJoints(_linkedRoot);
         AddBrain();
 
-        GameObject partNode = (GameObject)Instantiate(_partsPrefab, Vector3.zero, Quaternion.identity);
+        GameObject partNode = Instantiate(_partsPrefab, Vector3.zero, Quaternion.identity);
         partNode.transform.parent = _targetRoot.transform;
         // Instantiate appends "(Clone)" to the name. Restoring the prefab name lets SetSlicedParts
         // find children through "GoreParts/..." paths, which only match if the prefab is named
@@ -423,7 +423,7 @@ public class SkinnedMeshBaker : MonoBehaviour
     {
         var brainRoot = new GameObject("brain");
         brainRoot.AddComponent<GoldenLimb>();
-        var modelBrain = Instantiate(_brainPrefab, head.transform.position, Quaternion.identity) as GameObject;
+        var modelBrain = Instantiate(_brainPrefab, head.transform.position, Quaternion.identity);
         // The position is set before parenting; the world position is kept when the parent
         // changes, so the brain stays at the head.
         brainRoot.transform.position = head.transform.position;

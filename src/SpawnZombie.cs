@@ -41,8 +41,8 @@ public class SpawnZombie : SpawnableRagdoll
 			{
 				// Detaching needs a delegate to the same method; OnHitFloor is never detached
 				// here.
-				_parts[i].OnSliced -= new GoreSliceable.Sliced(OnSlice);
-				_parts[i].OnOffScreen -= new GoreSliceable.OffScreen(OnOffScreen);
+				_parts[i].OnSliced -= OnSlice;
+				_parts[i].OnOffScreen -= OnOffScreen;
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public class SpawnZombie : SpawnableRagdoll
 			_scoreManager.IncreaseMultiplier();
 			_scoreManager.IncreaseLimbCount();
 
-			UINumber num = Instantiate(_scorePrefab, partPos, Quaternion.identity) as UINumber;
+			UINumber num = Instantiate(_scorePrefab, partPos, Quaternion.identity);
 			num.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
 			
 			// Base score is the multiplier after this cut's increase; a first-cut headshot
@@ -147,7 +147,7 @@ public class SpawnZombie : SpawnableRagdoll
 		{
 			for (int i = 0; i < _parts.Length; i++)
 			{
-				_parts[i].OnSliced -= new GoreSliceable.Sliced(OnSlice);
+				_parts[i].OnSliced -= OnSlice;
 			}
 		}
 		
@@ -172,9 +172,9 @@ public class SpawnZombie : SpawnableRagdoll
 		{
 			for (int i = 0; i < _parts.Length; i++)
 			{
-				_parts[i].OnSliced += new GoreSliceable.Sliced(OnSlice);
-				_parts[i].OnHitFloor += new System.Action(OnHitFloor);
-				_parts[i].OnOffScreen += new GoreSliceable.OffScreen(OnOffScreen);
+				_parts[i].OnSliced += OnSlice;
+				_parts[i].OnHitFloor += OnHitFloor;
+				_parts[i].OnOffScreen += OnOffScreen;
 			}
 		}
 

@@ -77,7 +77,7 @@ public class SpawnableRagdoll : SpawnableObject
 
 		// Picks one prefab at random; an empty _ragdollPrefab array makes Random.Range(0, 0)
 		// return 0 and the index throws.
-		_ragdollInstance = GameObject.Instantiate(_ragdollPrefab[Random.Range(0, _ragdollPrefab.Length)], transform.position, transform.rotation) as GameObject;
+		_ragdollInstance = GameObject.Instantiate(_ragdollPrefab[Random.Range(0, _ragdollPrefab.Length)], transform.position, transform.rotation);
 		// Parenting makes the ragdoll follow this root body until FixedUpdate hands motion over to
 		// the limb bodies.
 		_ragdollInstance.transform.parent = transform;

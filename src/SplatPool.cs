@@ -64,7 +64,7 @@ public class SplatPool : MonoBehaviour
 
 			for (int i = 0; i < MaxSplats; i++)
 			{
-				_pool[i] = GameObject.Instantiate(_splatterPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				_pool[i] = GameObject.Instantiate(_splatterPrefab, Vector3.zero, Quaternion.identity);
 				_pool[i].transform.parent = gameObject.transform;
 				_poolBodies[i] = _pool[i].GetComponentInChildren<Rigidbody>();
 				_poolSplat[i] = _pool[i].GetComponentInChildren<Splat>();
