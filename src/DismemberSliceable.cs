@@ -71,10 +71,9 @@ public class DismemberSliceable : MonoBehaviour, ISliceable
                     UnityEngine.Vector3 direction = _end - _start;
                     UnityEngine.Vector3 position = (_start + _end) / 2.0f;
 
-                    float rot = UnityEngine.Vector3.Angle(_start, _end);
                     // Angle of the swipe in degrees in the XY plane, from atan2 of the end minus
                     // start; e.g. a swipe from (0,0) to (1,1) gives 45, minus 45 is 0.
-                    rot = Mathf.Atan2(_end.y - _start.y, _end.x - _start.x) * 180 / Mathf.PI;
+                    float rot = Mathf.Atan2(_end.y - _start.y, _end.x - _start.x) * 180 / Mathf.PI;
                     rot -= 45;
 
                     if(_slicedMaterial != null && _renderer != null)

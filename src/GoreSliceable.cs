@@ -175,11 +175,10 @@ public class GoreSliceable : MonoBehaviour, ISliceable
 					Vector3 direction = _end - _start;		
 					// Midpoint of the far slice points is where the push is applied.
 					Vector3 position = (_start + _end) / 2;
-					float angle = Vector3.Angle(_start, _end);
 					
-					// Overwrites the Vector3.Angle result; slice direction in degrees, offset by
-					// 45 to match the effect prefab orientation.
-					angle = Mathf.Atan2((_end - _start).y, (_end - _start).x) * 180f / 3.1415927f;
+					// Slice direction in degrees, offset by 45 to match the effect prefab
+					// orientation.
+					float angle = Mathf.Atan2((_end - _start).y, (_end - _start).x) * 180f / Mathf.PI;
 					angle -= 45f;
 					
 					if (_sliceEffectPrefab != null)

@@ -74,10 +74,9 @@ public class SlashEffectManager : MonoBehaviour
 	void Relocate()
 	{
 			Vector3 spriteCenter = (_start + _end) / 2.0f;
-			float angle = Vector3.Angle(_start, _end);
-			// Replaces the value above with the swipe direction in degrees; for example a swipe up
-			// and to the right at 45 degrees gives 0 after the 45 offset.
-			angle = (Mathf.Atan2((_end - _start).y, (_end - _start).x) * 180) / 3.14159265f;
+			// The swipe direction in degrees; for example a swipe up and to the right at 45 degrees
+			// gives 0 after the 45 offset.
+			float angle = (Mathf.Atan2((_end - _start).y, (_end - _start).x) * 180) / Mathf.PI;
 			angle = angle - 45;
 			
 			
