@@ -100,8 +100,6 @@ public class DismemberZombie : SpawnableRagdoll
                 }
             }
 
-            Vector3 perfectPos = partPos;
-
             // Perfect means the cap was reached; e.g. with 6 parts and FleshParts 4, the fourth
             // hit is perfect.
             if (_hit == _parts.Length || _hit == _scoreManager.FleshParts)
@@ -110,7 +108,7 @@ public class DismemberZombie : SpawnableRagdoll
 
                 if (_perfectPrefab != null)
                 {
-                    Instantiate(_perfectPrefab, perfectPos, Quaternion.identity);
+                    Instantiate(_perfectPrefab, partPos, Quaternion.identity);
                 }
 
                 SoundManager.Play(SoundManager.SOUND.PERFECT);

@@ -91,12 +91,11 @@ public class GoreZombie : SpawnableRagdoll
             _hit++;
             _scoreManager.IncreaseMultiplier();
             _scoreManager.IncreaseLimbCount();
-            UINumber number;
 
             // Points equal the multiplier after it has just been raised, e.g. multiplier 3 gives
             // 3, or 3 times HeadShotScore for a head hit.
-            int _score = _scoreManager.Multiplier;
-            number = Instantiate(_scorePrefab, partPos, Quaternion.identity);
+            int score = _scoreManager.Multiplier;
+            UINumber number = Instantiate(_scorePrefab, partPos, Quaternion.identity);
 
             number.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
 
@@ -113,11 +112,10 @@ public class GoreZombie : SpawnableRagdoll
                     if (_headShotPrefab != null)
                         Instantiate(_headShotPrefab, partPos, Quaternion.identity);
                     SoundManager.Play(SoundManager.SOUND.HEADSHOT);
-                    _score *= _scoreManager.HeadShotScore;
+                    score *= _scoreManager.HeadShotScore;
                 }
             }
 
-            var pos = partPos;
             // Reaching the cap is a full clean cut: the score is multiplied again by PerfectScore
             // and the zombie is removed at once.
             if (_hit == _parts.Length || _hit == _scoreManager.FleshParts)
@@ -126,18 +124,18 @@ public class GoreZombie : SpawnableRagdoll
 
                 if (_perfectPrefab != null)
                 {
-                    Instantiate(_perfectPrefab, pos, Quaternion.identity);
+                    Instantiate(_perfectPrefab, partPos, Quaternion.identity);
                 }
                 SoundManager.Play(SoundManager.SOUND.PERFECT);
-                _score *= _scoreManager.PerfectScore;
+                score *= _scoreManager.PerfectScore;
                 Die();
 
             }
 
             // Set after both bonuses so the shown and the added number carry the final value;
             // SubmitScore multiplies the bonuses by the multiplier.
-            _scoreManager.SubmitScore(_score / _scoreManager.Multiplier);
-            number.SetNumber(_score);
+            _scoreManager.SubmitScore(score / _scoreManager.Multiplier);
+            number.SetNumber(score);
         }
     }
 

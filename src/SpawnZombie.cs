@@ -86,8 +86,8 @@ public class SpawnZombie : SpawnableRagdoll
 			_scoreManager.IncreaseMultiplier();
 			_scoreManager.IncreaseLimbCount();
 
-			UINumber num = Instantiate(_scorePrefab, partPos, Quaternion.identity);
-			num.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
+			UINumber number = Instantiate(_scorePrefab, partPos, Quaternion.identity);
+			number.GetComponent<FloatTo>()._target = _scoreManager.ScoreTargetPos.position;
 			
 			// Base score is the multiplier after this cut's increase; a first-cut headshot
 			// multiplies it by HeadShotScore.
@@ -109,8 +109,6 @@ public class SpawnZombie : SpawnableRagdoll
 				}
 			}
 
-			Vector3 spPos = partPos;
-
 			// The cut that reaches the limit is a clean kill: the score is also multiplied by
 			// PerfectScore and the zombie dies at once.
 			if (_hit == _parts.Length || _hit == _scoreManager.FleshParts)
@@ -118,7 +116,7 @@ public class SpawnZombie : SpawnableRagdoll
 				_scoreManager.IncreasePerfectCount();
 
 				if (_perfectPrefab != null)
-					Instantiate(_perfectPrefab, spPos, Quaternion.identity);
+					Instantiate(_perfectPrefab, partPos, Quaternion.identity);
 				
 				SoundManager.Play(SoundManager.SOUND.PERFECT);
 				score *= _scoreManager.PerfectScore;
@@ -127,7 +125,7 @@ public class SpawnZombie : SpawnableRagdoll
 			
 			// SubmitScore multiplies the bonuses by the multiplier, so the shown score is added.
 			_scoreManager.SubmitScore(score / _scoreManager.Multiplier);
-			num.SetNumber(score);
+			number.SetNumber(score);
 		}
 	}
 
@@ -159,7 +157,7 @@ public class SpawnZombie : SpawnableRagdoll
 
 	protected override void GetUp()
 	{
-		// FleetParts must be set before the parts list is gathered, as it may change which
+		// The flesh parts must be set before the parts list is gathered, as it may change which
 		// Sliceables exist.
 		_filetZombie = GetComponentInChildren<FiletZombie>();
 		if (_filetZombie != null)

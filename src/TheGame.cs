@@ -215,7 +215,7 @@ public class TheGame : MonoBehaviour
 				{
 					float slowMoTimeLeft = _timeToDeactivateSlowMo - Time.unscaledTime;
 					// Displays mm:ss; 65.4 seconds left shows 01:05.
-					_slowMoTimer.text = string.Empty + ((int)(slowMoTimeLeft / 60)).ToString("D2") + ":" + ((int)(slowMoTimeLeft % 60)).ToString("D2");
+					_slowMoTimer.text = ((int)(slowMoTimeLeft / 60)).ToString("D2") + ":" + ((int)(slowMoTimeLeft % 60)).ToString("D2");
 				}
 			}
 
@@ -249,7 +249,7 @@ public class TheGame : MonoBehaviour
 				else
 				{
 					float bladeTimeLeft = _timeToDeactivateWideBlade - Time.unscaledTime;
-					_bladeTimer.text = string.Empty + ((int)(bladeTimeLeft / 60)).ToString("D2") + ":" + ((int)(bladeTimeLeft % 60)).ToString("D2");
+					_bladeTimer.text = ((int)(bladeTimeLeft / 60)).ToString("D2") + ":" + ((int)(bladeTimeLeft % 60)).ToString("D2");
 				}
 			}
 

@@ -48,7 +48,7 @@ public class UINumber : MonoBehaviour
         for (int i = 0; i < MaxDigits; i++)
         {
             // Children are named by slot index, so slot 0 is "0".
-            _digits[i] = new GameObject(string.Empty + i);
+            _digits[i] = new GameObject(i.ToString());
             _digits[i].layer = gameObject.layer;
             _sprites[i] = _digits[i].AddComponent<SpriteRenderer>();
             _digits[i].transform.position = transform.position;
@@ -124,7 +124,7 @@ public class UINumber : MonoBehaviour
                     j++;
                 }
 
-                _digits[i].transform.localPosition = Vector3.zero; ;
+                _digits[i].transform.localPosition = Vector3.zero;
                 // dX sums the widths of the sprites already placed, multiplied by Scale.x to give
                 // the local offset.
                 _digits[i].transform.Translate(dX * Scale.x, 0, 0);

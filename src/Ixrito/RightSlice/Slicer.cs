@@ -119,11 +119,8 @@ namespace Ixrito.RightSlice
 							if (touch.fingerId == FingerId)
 							{
 								active = false;
-								
-								Touch touch2 = Input.GetTouch(i);
-								x = touch2.position.x;
-								
-								y = Input.GetTouch(i).position.y;
+								x = touch.position.x;
+								y = touch.position.y;
 								sample = true;
 							}
 						}
