@@ -14,12 +14,12 @@ public class LaunchSpawner : ObjectSpawner
     protected override void InitializeObject(SpawnableObject obj)
     {
         // Set up ragdoll for launching.
-        SpawnableRagdoll robotParts = obj.GetComponent<SpawnableRagdoll>();
-        if (robotParts != null)
+        SpawnableRagdoll ragdoll = obj.GetComponent<SpawnableRagdoll>();
+        if (ragdoll != null)
         {
-            robotParts.MinPushX = MinPushX;
-            robotParts.MaxPushX = MaxPushX;
-            robotParts.MyRandom = MyRandom;
+            ragdoll.MinPushX = MinPushX;
+            ragdoll.MaxPushX = MaxPushX;
+            ragdoll.MyRandom = MyRandom;
         }
 
         // Set up barrel for launching,

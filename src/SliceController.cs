@@ -26,7 +26,7 @@ public class SliceController : Slicer
 
 	private static int	_hit = 0;
 
-	private void Slized(ISliceable target, Vector3 start, Vector3 end)
+	private void HandleOnSliced(ISliceable target, Vector3 start, Vector3 end)
 	{
 		if (_nudge != null)
 		{
@@ -41,7 +41,7 @@ public class SliceController : Slicer
 
 	void OnDestroy()
 	{
-		OnSliced -= Slized;
+		OnSliced -= HandleOnSliced;
 	}
 
 	void Start()
@@ -49,7 +49,7 @@ public class SliceController : Slicer
 		_runningOnTouchDevice = Application.platform != RuntimePlatform.WindowsEditor;
 
 		Initialize();
-		OnSliced += Slized;
+		OnSliced += HandleOnSliced;
 	}
 	
 	void Update()
